@@ -1,0 +1,34 @@
+using BLL;
+using System.IdentityModel.Selectors;
+using WCFContracts;
+
+namespace WCFServices
+{
+    public class UserNamePwdValidator : IUserNamePwdValidator
+    {
+        #region IUserNamePwdValidator Members
+
+        public bool Validate(string userName, string password)
+        {
+            bool Result = false;
+            try
+            {
+                // A null or empty user name is rejected without calling the business validator.
+                if (!string.IsNullOrEmpty(userName))
+                {
+                    UserValidator val = new UserValidator();
+                    ((UserNamePasswordValidator)val).Validate(userName, password);
+                    Result = true;
+                }
+            }
+            catch
+            {
+            }
+
+            // Every exception is swallowed, so any failure returns false.
+            return Result;
+        }
+
+        #endregion
+    }
+}

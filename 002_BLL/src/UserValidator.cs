@@ -1,4 +1,5 @@
 using System.IdentityModel.Selectors;
+using System.IdentityModel.Tokens;
 
 namespace BLL
 {
@@ -6,7 +7,10 @@ namespace BLL
     {
         public override void Validate(string userName, string password)
         {
-            if (userName != "admin" || password != "admin") { }
+            if (userName != "admin" || password != "admin")
+            {
+                throw new SecurityTokenException("Unknown user name or wrong password.");
+            }
         }
     }
 }

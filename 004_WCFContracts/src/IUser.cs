@@ -1,0 +1,11 @@
+using System.ServiceModel;
+
+namespace WCFContracts
+{
+    [ServiceContract]
+    public interface IUser
+    {
+        [OperationContract]
+        void Insert();
+    }
+}

@@ -1,0 +1,11 @@
+using System.ServiceModel;
+
+namespace WCFContracts
+{
+    [ServiceContract]
+    public interface IUserNamePwdValidator
+    {
+        [OperationContract]
+        bool Validate(string userName, string password);
+    }
+}

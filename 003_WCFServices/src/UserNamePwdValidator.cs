@@ -1,5 +1,4 @@
 using BLL;
-using System.IdentityModel.Selectors;
 using WCFContracts;
 
 namespace WCFServices
@@ -16,8 +15,7 @@ namespace WCFServices
                 // A null or empty user name is rejected without calling the business validator.
                 if (!string.IsNullOrEmpty(userName))
                 {
-                    UserValidator val = new UserValidator();
-                    ((UserNamePasswordValidator)val).Validate(userName, password);
+                    new UserValidator().Validate(userName, password);
                     Result = true;
                 }
             }
